@@ -15,8 +15,11 @@ namespace Wall
         private int timeS;                                          //S時間
         private WallpaperLocation Location;                         //壁紙のパスを入れとく
         public List<string> IntFileName = new List<string>();       //ファイル名纏めるところ
+        [NonSerialized]
         public System.Windows.Forms.ImageList imageList1 = new System.Windows.Forms.ImageList();         //リスト
+        [NonSerialized]
         Random rand = new Random();                                 //乱数生成 
+        [NonSerialized]
         public System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();                  //タイマー
         private bool rand_arbCheck = true;                         //ランダム切り替えの確認
         WallpaperChanger Change = new WallpaperChanger();           //壁紙設定
@@ -217,14 +220,17 @@ namespace Wall
         //listView処理
         public void thumnail()
         {
-            // Missing files are skipped, so after one, image indices no longer line up with
-            // IntFileName indices.
+            // A missing file gets a blank image, so image i stays IntFileName[i]'s.
             imageList1.Images.Clear();
             for (int i = 0; i < IntFileName.Count(); i++)
             {
                 if (File.Exists(IntFileName[i]))
                 {
                     imageList1.Images.Add(System.Drawing.Image.FromFile(IntFileName[i]));
+                }
+                else
+                {
+                    imageList1.Images.Add(new Bitmap(1, 1));
                 }
             }
         }

@@ -40,7 +40,7 @@ namespace Wall
             wallTime.Location = new Point(0, 0);
             wallTime.BackColor = System.Drawing.Color.Transparent;
             // Throws if Time.png is missing from the startup folder.
-            wallTime.BackgroundImage = Image.FromFile(Application.StartupPath + "\\base\\base\\Time.png");
+            wallTime.BackgroundImage = Image.FromFile(Application.StartupPath + "/base/base/Time.png");
             wallTime.Visible = true;
         }
     }
