@@ -45,10 +45,14 @@ namespace Wall
                     // same image twice in a row.
                     int wallCheck = wallJudg;
                     // With one file the redraw is skipped, because rand.Next(1) always returns 0
-                    // and the loop would never end.
+                    // and the loop would never end; that file is index 0.
                     if (IntFileName.Count() != 1)
                     {
                         wallJudg_Check(wallCheck);
+                    }
+                    else
+                    {
+                        wallJudg = 0;
                     }
                     // Side and Vertical are not passed on; they are rescaled in WallChange and set
                     // as Center.
@@ -183,6 +187,8 @@ namespace Wall
                 scale = (double)rec.Width / bmp.Width;                                                 //スクリーン幅と画像幅の割合を取得
                 Bitmap newImg = new Bitmap(bmp, (int)(bmp.Width * scale), (int)(bmp.Height * scale));  //割合を元に画像サイズを変更
                 newImg.Save(Application.StartupPath + "\\pic.jpg", System.Drawing.Imaging.ImageFormat.Jpeg); //画像を保存
+                bmp.Dispose();                                                                         //画像を解放
+                newImg.Dispose();
                 string file = Application.StartupPath + "\\pic.jpg";                                   //保存したところを代入
                 // The wallpaper is set from pic.jpg before the file is deleted, and every tick
                 // reuses the same path.
@@ -198,6 +204,8 @@ namespace Wall
                 scale = (double)rec.Height / bmp.Height;                                               //スクリーン高さと画像高さの割合を取得
                 Bitmap newImg = new Bitmap(bmp, (int)(bmp.Width * scale), (int)(bmp.Height * scale));  //割合を元に画像サイズを変更
                 newImg.Save(Application.StartupPath + "\\pic.jpg", System.Drawing.Imaging.ImageFormat.Jpeg); //画像を保存
+                bmp.Dispose();                                                                         //画像を解放
+                newImg.Dispose();
                 string file = Application.StartupPath + "\\pic.jpg";                                   //保存したところを代入
                 Change.SetWallpaper(file, WallpaperLocation.Center);                                   //中央配置で設定
                 System.IO.File.Delete(Application.StartupPath + "\\pic.jpg");                          //保存したファイルを消去
@@ -226,7 +234,11 @@ namespace Wall
             {
                 if (File.Exists(IntFileName[i]))
                 {
-                    imageList1.Images.Add(System.Drawing.Image.FromFile(IntFileName[i]));
+                    // A thumbnail-sized copy is kept, so the file is released.
+                    using (Image image = System.Drawing.Image.FromFile(IntFileName[i]))
+                    {
+                        imageList1.Images.Add(new Bitmap(image, imageList1.ImageSize));
+                    }
                 }
                 else
                 {

@@ -116,6 +116,15 @@ public class WallTests : IDisposable
     [Fact]
     public void RandomNeverShowsTheSameFileTwiceInARow()
     {
+        // One file, shown in order and then at random, is shown again.
+        Directory.CreateDirectory(Path.Combine(dir, "one"));
+        string one = Picture("one/d.jpg", Color.Black);
+        Drop(new DataObject(DataFormats.FileDrop, new[] { one }), Point.Empty);
+        main.orderButton.Checked = true;
+        main.wall.Clock(null, EventArgs.Empty);
+        main.randomButton.Checked = true;
+        main.wall.Clock(null, EventArgs.Empty);
+        Assert.Equal(File.ReadAllBytes(one), File.ReadAllBytes(desktop));
         DropThree();
         Assert.True(main.randomButton.Checked);
         byte[] previous = null;
