@@ -76,7 +76,7 @@ namespace Wall
             show.Text = "Placement";
             show.Bounds = new Rectangle(120, 310, 300, 110);
             string[] names = { "Center", "Fill", "Stretch", "Side", "Vertical" };
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < showButton.Length; i++)
             {
                 showButton[i] = new RadioButton();
                 showButton[i].Name = i.ToString();

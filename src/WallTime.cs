@@ -17,7 +17,7 @@ namespace Wall
         {
             // Buttons 0-11 fill the left column and 12-23 the right, 29 px apart. Button 11 sits
             // at y=380, which fits inside the 420-high panel.
-            for (int i = 0; i < 24; i++)
+            for (int i = 0; i < timeButton.Length; i++)
             {
                 timeButton[i] = new RadioButton();
                 // The name holds the hour index as text.
